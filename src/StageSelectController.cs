@@ -122,7 +122,7 @@ public class StageSelectController : MonoBehaviour {
 		sm = GameObject.FindWithTag ("SoundManager").GetComponent<SoundManager> ();
 
 		// デバイスの（言語）設定を取得します。
-		if (Application.systemLanguage == SystemLanguage.English) {
+		if (Application.systemLanguage == SystemLanguage.Japanese) {
 			textEn.SetActive(false);
 		} else {
 			textJa.SetActive(false);

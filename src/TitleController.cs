@@ -27,7 +27,7 @@ public class TitleController : MonoBehaviour {
 		// Configures AdColony with its single zone before any ad can be requested.
 		AdColony.Configure (app_version,TitleController.AdColonyAppId,new string[]{TitleController.AdColonyZoneId});
 		
-		if (Application.systemLanguage == SystemLanguage.English) {
+		if (Application.systemLanguage == SystemLanguage.Japanese) {
 			logo_en.SetActive (false);		
 		}else {
 			logo.SetActive (false);
