@@ -33,6 +33,7 @@ public class Lance : Enemy {
 	/// A direction left unmatched keeps slideVec at zero, so the spike never moves.
 	/// </summary>
 	void Start() {
+		onStart();
 		startPos = transform.position;
 		if(slideDirection==SlideDirection.Right) {
 			slideVec = new Vector3(1.0f, 0, 0);
