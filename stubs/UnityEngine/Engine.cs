@@ -135,11 +135,7 @@ namespace UnityEngine
 			}
 			contacts.RemoveAll(c => c.a.destroyed || c.b.destroyed);
 			foreach (Contact c in contacts.ToList())
-				if (!c.trigger)
-				{
-					send(c.a, "OnCollisionStay", new Collision(c.b, c.normal));
-					send(c.b, "OnCollisionStay", new Collision(c.a, -c.normal));
-				}
+				if (!c.trigger) report(c, "Stay");
 			while (destroyQueue.Count > 0)
 			{
 				Object o = destroyQueue[0];
@@ -224,16 +220,7 @@ namespace UnityEngine
 		static void begin(Contact c)
 		{
 			contacts.Add(c);
-			if (c.trigger)
-			{
-				send(c.a, "OnTriggerEnter", c.b.GetComponent<Collider>());
-				send(c.b, "OnTriggerEnter", c.a.GetComponent<Collider>());
-			}
-			else
-			{
-				send(c.a, "OnCollisionEnter", new Collision(c.b, c.normal));
-				send(c.b, "OnCollisionEnter", new Collision(c.a, -c.normal));
-			}
+			report(c, "Enter");
 		}
 
 		public static void Leave(GameObject a, GameObject b)
@@ -241,15 +228,22 @@ namespace UnityEngine
 			Contact c = contacts.FirstOrDefault(x => (x.a == a && x.b == b) || (x.a == b && x.b == a));
 			if (c == null) return;
 			contacts.Remove(c);
+			report(c, "Exit");
+		}
+
+		// Both sides hear of the contact: OnTrigger<phase> with the other's Collider, or
+		// OnCollision<phase> with the contact normal as each side sees it.
+		static void report(Contact c, string phase)
+		{
 			if (c.trigger)
 			{
-				send(c.a, "OnTriggerExit", c.b.GetComponent<Collider>());
-				send(c.b, "OnTriggerExit", c.a.GetComponent<Collider>());
+				send(c.a, "OnTrigger" + phase, c.b.GetComponent<Collider>());
+				send(c.b, "OnTrigger" + phase, c.a.GetComponent<Collider>());
 			}
 			else
 			{
-				send(c.a, "OnCollisionExit", new Collision(c.b, c.normal));
-				send(c.b, "OnCollisionExit", new Collision(c.a, -c.normal));
+				send(c.a, "OnCollision" + phase, new Collision(c.b, c.normal));
+				send(c.b, "OnCollision" + phase, new Collision(c.a, -c.normal));
 			}
 		}
 
