@@ -22,7 +22,7 @@ public static class Program
 			if (w.Length == 0) continue;
 			if (w[0] == "quit") break;
 			try { Run(w); }
-			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("usage: " + line); }
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException) { Console.WriteLine("cannot: " + line); }
 		}
 	}
 
