@@ -160,7 +160,6 @@ namespace UnityEngine
 			GameObject copy = (GameObject)CloneObject();
 			map[this] = copy;
 			copy.isAsset = false;
-			copy.activeSelf = activeSelf;
 			copy.components = new List<Component>();
 			foreach (Component c in components)
 			{
