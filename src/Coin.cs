@@ -30,6 +30,7 @@ public class Coin : Item {
 		// Only coins past the checkpoint are returned on revive; earlier ones stay collected.
 		if(alreadyGot && upperThanHalfway)
 		{
+			alreadyGot = false;
 			controller.GainedCoin--;
 			animator.SetTrigger("Revive");
 		}

@@ -17,6 +17,10 @@ public class ItemRuleTests : PlayerTest
 		Click("ReviveBtn");
 		Assert.Equal(1, StageController.Me.GainedCoin);
 		Assert.False(Trigger("Coin1", "Revive"));
+		Engine.Wait(1.1f);
+		Touch("Alice", "Coin3");
+		Touch("Alice", "Coin1");
+		Assert.Equal(2, StageController.Me.GainedCoin);
 	}
 
 	[Fact]
