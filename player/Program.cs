@@ -84,10 +84,21 @@ public static class Program
 			Console.WriteLine("  animator bools " + string.Join(" ", animator.Bools.Select(b => b.Key + "=" + b.Value)) + " triggers " + string.Join(" ", animator.Triggers));
 		Image image = o.GetComponent<Image>();
 		if (image != null) Console.WriteLine("  image " + image.color);
+		foreach (Renderer renderer in o.GetComponents<Renderer>())
+			Console.WriteLine("  " + renderer.GetType().Name + (renderer.enabled ? " enabled" : " disabled") + " layer " + renderer.sortingLayerName + " order " + renderer.sortingOrder + material(renderer.material));
 		if (t.childCount > 0)
 			Console.WriteLine("  children " + string.Join(", ", Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).name + (t.GetChild(i).gameObject.activeSelf ? "" : " (inactive)"))));
 		foreach (MonoBehaviour script in o.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(MonoBehaviour).Assembly))
+		{
 			Console.WriteLine("  " + script.GetType().Name + " " + string.Join(" ", script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + "=" + text(f.GetValue(script)))));
+			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Material[])))
+				foreach (Material m in (Material[])f.GetValue(script)) Console.WriteLine("  material " + m.name + material(m));
+		}
+	}
+
+	static string material(Material m)
+	{
+		return " colours " + string.Join(" ", m.Colors.Select(c => c.Key + "=" + c.Value)) + " offsets " + string.Join(" ", m.TextureOffsets.Select(c => c.Key + "=" + c.Value));
 	}
 
 	static string text(object value)
