@@ -18,7 +18,7 @@ public class Trampoline : Item {
 		GamePlayer player = coll.gameObject.GetComponent<GamePlayer>();
 		// Springs only when the player is above the trampoline's origin. The trigger needs
 		// strictly above, and the collision needs more than 0.01.
-		if (player.transform.position.y - gameObject.transform.position.y > 0.0f) {
+		if (player != null && player.transform.position.y - gameObject.transform.position.y > 0.0f) {
 			player.DoTrampoline(this);
 			Springing = true;
 		}
@@ -28,7 +28,7 @@ public class Trampoline : Item {
 	void OnCollisionEnter(Collision coll) {
 		playerObj = coll.gameObject;
 		GamePlayer player = coll.gameObject.GetComponent<GamePlayer>();
-		if (player.transform.position.y - gameObject.transform.position.y > 0.01f) {
+		if (player != null && player.transform.position.y - gameObject.transform.position.y > 0.01f) {
 			player.DoTrampoline(this);
 			Springing = true;
 		}

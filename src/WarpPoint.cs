@@ -16,6 +16,7 @@ public class WarpPoint : Item
 				return;
 
 			GamePlayer player = coll.gameObject.GetComponent<GamePlayer>();
-			player.Warp(gameObject,ExitPoint);
+			if (player != null)
+				player.Warp(gameObject,ExitPoint);
 		}
 }
