@@ -524,9 +524,12 @@ public class GamePlayer : MonoBehaviour {
 	
 	void OnCollisionExit(Collision coll)
 	{
-		// Has no card-trigger filter like OnCollisionEnter; collisionIsGrounded is never cleared
-		// here.
+		// The card trigger is ignored as in OnCollisionEnter; with no contact left the player is
+		// no longer grounded.
+		if(coll.gameObject.GetComponent<CardTutorialTrigger>()!=null) return;
 		collisionCount--;
+		if(collisionCount<=0)
+			collisionIsGrounded = false;
 	}
 	
 	void animatorTrigger(string s)
