@@ -57,7 +57,7 @@ public class MovingBlock : Item {
 				collisionDetected = false;
 			}
 		} else {
-			// Any non-player contact stops the block for good; OnRevive does not clear this flag.
+			// Any non-player contact stops the block until the next revive.
 			hitObstacle = true;
 		}
 	}
@@ -69,5 +69,6 @@ public class MovingBlock : Item {
 	public override void OnRevive() {
 		transform.position = initialPos;
 		accumMove = 0;
+		hitObstacle = false;
 	}
 }
