@@ -62,16 +62,16 @@ public class RotateSteady : MonoBehaviour {
 			playerPos = playerBeginPos * new GrComplex(c, dir*s);
 			bodyPos.x = playerPos.r;
 			bodyPos.z = playerPos.i;
-			// The rigidbody is made non-kinematic again and given back its velocity from before
-			// the turn.
-			if(rigidbody!=null) {
-				rigidbody.isKinematic = false;
-				rigidbody.velocity = preservedVelocity;
-			}
 		} else {
 			playerPos = playerBeginPos * rotDir;
 			bodyPos.x = playerPos.r;
 			bodyPos.z = playerPos.i;
+			// Once the turn is over the rigidbody is made non-kinematic again and given back its
+			// velocity from before the turn.
+			if(rigidbody!=null) {
+				rigidbody.isKinematic = false;
+				rigidbody.velocity = preservedVelocity;
+			}
 		}
 		transform.position = bodyPos;
 		transform.localEulerAngles = new Vector3(0.0f, cameraTheta, 0.0f)+startEulerAngle;
