@@ -216,7 +216,7 @@ public class StageSelectController : MonoBehaviour {
 				unlockedStage = unlockedStage > DefaultUnlockedStage ? unlockedStage : DefaultUnlockedStage;
 			}
 
-			return TotalStage;
+			return unlockedStage;
 		}
 		set
 		{
