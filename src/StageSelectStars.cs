@@ -7,7 +7,7 @@ using UnityEngine.UI;  // need this as UI components lives in a seperated librar
 public class StageSelectStars : MonoBehaviour
 {
 	/// <summary>
-	/// Filled in Start, so Stars must not be set before Start has run.
+	/// Filled in Awake, so Stars can be set from any Start.
 	/// </summary>
 	private Image[] starsImg; // 画像へのポインタです。
 	private int stars; // 獲得した星数。
@@ -34,7 +34,7 @@ public class StageSelectStars : MonoBehaviour
 	/// <summary>
 	/// 初期化です。
 	/// </summary>
-	void Start ()
+	void Awake ()
 	{
 		// ゲームオブジェクトの画像一覧を取得します。
 		starsImg = GetComponentsInChildren<Image> ();

@@ -120,7 +120,7 @@ namespace UnityEngine
 			return Objects.FirstOrDefault(o => o.name == nameOrTag) ?? Objects.FirstOrDefault(o => o.tag == nameOrTag);
 		}
 
-		// One frame: pending Starts, Updates, coroutines, OnCollisionStay of live contacts, deferred
+		// One frame: pending Awakes and Starts, Updates, coroutines, OnCollisionStay of live contacts, deferred
 		// Destroys, a pending scene load, one-frame input cleared.
 		public static void Frame()
 		{
@@ -148,10 +148,16 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		// Pending Starts in the order the components were added, then the contacts that the scene
-		// began while it was built.
+		// Pending Awakes, then pending Starts, in the order the components were added, then the
+		// contacts that the scene began while it was built.
 		static void runStarts()
 		{
+			for (int i = 0; i < components.Count; i++)
+				if (components[i] is MonoBehaviour mb && !mb.awoken && live(mb))
+				{
+					mb.awoken = true;
+					Call(mb, "Awake");
+				}
 			for (int i = 0; i < components.Count; i++)
 				if (components[i] is MonoBehaviour mb && !mb.started && live(mb))
 				{
