@@ -708,6 +708,7 @@ public class StageController : MonoBehaviour
 			umbrellaTutorialAlreadyShown = true;
 			notifyTimeResumed();
 			tutorialGrayout.SetActive(false);
+			menuBtnObj.SetActive (true);
 
 			Destroy(umbrellaCursor);
 		}
@@ -811,6 +812,7 @@ public class StageController : MonoBehaviour
 		int done = umbrellaTutorialDone < 0 ? PlayerPrefs.GetInt(PrefKeyUmbrellaTutorial, 0) : umbrellaTutorialDone;
 		umbrellaTutorialDone = done;
 		if (done > 0 && !forceShowUmbrellaTutorial) {
+			umbrellaTutorialAlreadyShown = true;
 			return;
 		}
 		// Marked done as soon as the tutorial starts, so quitting in the middle doesn't show it
@@ -820,6 +822,7 @@ public class StageController : MonoBehaviour
 
 		inUmbrellaTutorial = true;
 
+		menuBtnObj.SetActive (false);	// hide menu button during tutorial
 		notifyTimeFreezed ();
 		tutorialGrayout.SetActive (true);
 		umbrellaCursor = Instantiate (Loader.Load ("UmbrellaCursor")) as GameObject;
@@ -857,17 +860,21 @@ public class StageController : MonoBehaviour
 
 		FlurryManager.logEvent("play Ad");
 
-		// About 80% of revives go to AdColony, the rest to the AdMob interstitial; if that ad
-		// fails to show, nothing revives the player.
+		// About 80% of revives go to AdColony, the rest to the AdMob interstitial; if no ad can
+		// be shown, the player is revived without one.
 		bool playAdColony = UnityEngine.Random.value <= 0.8f;
 		if (playAdColony) {
-			AdColony.ShowV4VC (false /*suppress pop-up*/, "ADCOLONY_ZONE_ID");
+			if (!AdColony.ShowV4VC (false /*suppress pop-up*/, "ADCOLONY_ZONE_ID"))
+				OnAdColonyResult (false, "", 0);
 		}
 		else if(admobManager.ShowInterstitialAd()){
 			// Reloads the interstitial for the next use, again reviving when it closes.
 			admobManager.InitializeInterstitialAd(() => {
 				StartCoroutine(processRevive());
 			});
+		}
+		else {
+			StartCoroutine(processRevive());
 		}
 	}
 
@@ -891,8 +898,8 @@ public class StageController : MonoBehaviour
 
 
 	/// <summary>
-	/// If the AdColony reward fails, falls back to an interstitial so the player can still be
-	/// revived.
+	/// If the AdColony reward fails, falls back to an interstitial, or to none, so the player can
+	/// still be revived.
 	/// </summary>
 	public void OnAdColonyResult(bool success, string currencyName, int currencyAwarded) {
 		if (success) {
@@ -903,5 +910,8 @@ public class StageController : MonoBehaviour
 				StartCoroutine(processRevive());
 			});
 		} 
+		else {
+			StartCoroutine(processRevive());
+		}
 	}
 }
