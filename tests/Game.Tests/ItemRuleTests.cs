@@ -95,7 +95,7 @@ public class ItemRuleTests : PlayerTest
 	}
 
 	[Fact]
-	public void TheMovingBlockStopsForGoodOnAnotherContact()
+	public void TheMovingBlockStopsOnAnotherContactUntilTheRevive()
 	{
 		Stage(3);
 		Touch("MovingBlock", "BobbingBlock");
@@ -104,5 +104,11 @@ public class ItemRuleTests : PlayerTest
 		Touch("Alice", "MovingBlock");
 		Engine.Frames(10);
 		Assert.Equal(1f, Position("MovingBlock").y);
+		Touch("Alice", "HalfwayArea");
+		Touch("Alice", "DeathZone");
+		Engine.Wait(1.6f);
+		Click("ReviveBtn");
+		Engine.Wait(1.1f);
+		Assert.NotEqual(1f, Position("MovingBlock").y);
 	}
 }

@@ -96,7 +96,10 @@ public class JobTests : PlayerTest
 		Assert.Equal(StageController.RotateModeRight, StageController.Me.WorldState);
 		Assert.False(Get<Item>("FrontOnlyBlock").GameFetureEnabled);
 		Assert.True(Get<Item>("BackOnlyBlock").GameFetureEnabled);
+		Engine.Frame();
+		Assert.True(Obj("RotateSteadyBox").rigidbody.isKinematic);
 		Engine.Wait(1.6f);
+		Assert.False(Obj("RotateSteadyBox").rigidbody.isKinematic);
 		Assert.Equal(-1f, StageController.Me.MoveDir.r);
 		Assert.Equal(10f, Position("MainCamera").z, 3);
 		Assert.Equal(180f, Obj("MainCamera").transform.localEulerAngles.y, 3);
@@ -114,6 +117,7 @@ public class JobTests : PlayerTest
 		Stage(1);
 		Assert.False(Active("RotateRightBtn"));
 		Touch("Alice", "CardTutorialTrigger");
+		Leave("Alice", "CardTutorialTrigger");
 		Assert.True(Active("RotateRightBtn"));
 		Assert.True(Get<GamePlayer>("Alice").supressInput);
 		Engine.Wait(1.6f);
@@ -122,6 +126,8 @@ public class JobTests : PlayerTest
 		Assert.Null(Obj("CardTutorialWindow-en(Clone)"));
 		Assert.False(Get<GamePlayer>("Alice").supressInput);
 		Assert.False(Get<GamePlayer>("Alice").Freezed);
+		Hold(500, 400, 10);
+		Assert.Equal(0.5f, Velocity("Alice").x);
 	}
 
 	[Fact]

@@ -16,9 +16,10 @@ public class PlayerRuleTests : PlayerTest
 	}
 
 	[Fact]
-	public void AWarpIsIgnoredWhileWarpingAndFromTheExitJustUsed()
+	public void AWarpIsIgnoredWhileWarpingFromTheExitJustUsedAndByOthers()
 	{
 		Stage(3);
+		Touch("MovingBlock", "WarpA");
 		Touch("Alice", "WarpA");
 		Engine.Frames(30);
 		Touch("Alice", "WarpB");
@@ -30,9 +31,12 @@ public class PlayerRuleTests : PlayerTest
 	}
 
 	[Fact]
-	public void TheTrampolineReflectsOnlyDownwardSpeedFromAbove()
+	public void TheTrampolineReflectsOnlyDownwardSpeedFromAboveAndIgnoresOthers()
 	{
 		Stage(3);
+		Touch("MovingBlock", "Trampoline");
+		Touch("JumpTutorialTrigger", "Trampoline");
+		Assert.False(Printed("sound al3_se_mushroom"));
 		Obj("Alice").transform.position = new Vector3(2, 3.5f, 0);
 		Obj("Alice").rigidbody.velocity = new Vector3(0, 1, 0);
 		Touch("Alice", "Trampoline");
@@ -59,7 +63,7 @@ public class PlayerRuleTests : PlayerTest
 	}
 
 	[Fact]
-	public void ATouchOnAButtonOrThePlayersColumnDoesNotMoveButInTheAirItSwings()
+	public void ATouchOnAButtonOrThePlayersColumnDoesNotMoveButInTheAirItSwingsEvenAgainstAWall()
 	{
 		Stage(3);
 		Hold(560, 90, 20);
@@ -72,6 +76,7 @@ public class PlayerRuleTests : PlayerTest
 		Engine.Release();
 		Engine.Wait(1);
 		Leave("Alice", "Floor");
+		Touch("Alice", "FrontOnlyBlock", 1, 0);
 		Hold(500, 400, 20);
 		Assert.Equal(1f, Velocity("Alice").x);
 	}
