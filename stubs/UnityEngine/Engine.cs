@@ -120,8 +120,8 @@ namespace UnityEngine
 			return Objects.FirstOrDefault(o => o.name == nameOrTag) ?? Objects.FirstOrDefault(o => o.tag == nameOrTag);
 		}
 
-		// One frame: pending Awakes and Starts, Updates, coroutines, OnCollisionStay of live contacts, deferred
-		// Destroys, a pending scene load, one-frame input cleared.
+		// One frame: pending Awakes and Starts, Updates, coroutines, OnCollisionStay of live
+		// contacts, deferred Destroys, a pending scene load, one-frame input cleared.
 		public static void Frame()
 		{
 			Time.Advance();
