@@ -178,8 +178,8 @@ public class GamePlayer : MonoBehaviour {
 		
 		lastGroundedState = isGrounded();
 		
-		// The boost waits until WorldState is 0 so it never fires mid-rotation.
-		if(reservedBoost!=null && controller.WorldState==0)
+		// The boost waits until WorldState is StateNone so it never fires mid-rotation.
+		if(reservedBoost!=null && controller.WorldState==StageController.StateNone)
 		{
 			reservedBoost.BoostPlayer();
 			reservedBoost = null;
@@ -272,7 +272,7 @@ public class GamePlayer : MonoBehaviour {
 		
 		// Jump needs a grounded tap that lands within DoubleClickIntervalTime of an earlier tap
 		// and at least that long after the last jump.
-		if(isMouseDown&&isGrounded()&&controller.WorldState==0&&sinceMouseDown<ClickIntervalTime
+		if(isMouseDown&&isGrounded()&&controller.WorldState==StageController.StateNone&&sinceMouseDown<ClickIntervalTime
 		   &&sinceLastClick<DoubleClickIntervalTime&&sinceJumped>DoubleClickIntervalTime)
 		{
 			
@@ -286,7 +286,7 @@ public class GamePlayer : MonoBehaviour {
 				controller.EndTutorial();
 			}
 		}
-		else if (isMouseDown&&!tooNearForMove&&controller.WorldState==0&&(!isGrounded()||(sinceJumped>DoubleClickIntervalTime&&sinceMouseDown>0.1f)))
+		else if (isMouseDown&&!tooNearForMove&&controller.WorldState==StageController.StateNone&&(!isGrounded()||(sinceJumped>DoubleClickIntervalTime&&sinceMouseDown>0.1f)))
 		{
 			// Blocks steering into a wall the player is already touching on that side.
 			if(collisionCount==0||(toCursor.x>0&&!collisionRight)||(toCursor.x<0&&!collisionLeft))

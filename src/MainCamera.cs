@@ -36,11 +36,11 @@ public class MainCamera : MonoBehaviour {
 		float dir = 0.0f;
 		float rotateTerm = controller.RotateTerm;
 
-		// WorldState 1 turns one way, 2 the other; any other value leaves dir at 0 and the camera
-		// still.
-		if(controller.WorldState == 1ul) {
+		// RotateModeRight turns one way, RotateModeLeft the other; any other value leaves dir at 0
+		// and the camera still.
+		if(controller.WorldState == StageController.RotateModeRight) {
 			dir = 1.0f;
-		} else if(controller.WorldState == 2ul) {
+		} else if(controller.WorldState == StageController.RotateModeLeft) {
 			dir = -1.0f;
 		}
 		// On the frame RotateTerm first passes 1, the half turn is committed into cameraPosTheta

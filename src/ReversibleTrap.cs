@@ -27,7 +27,7 @@ public class ReversibleTrap : Item {
 		}
 		
 		// Reacts only while the world is not turning.
-		if (controller.WorldState != 0ul) {
+		if (controller.WorldState != StageController.StateNone) {
 			return;
 		}
 		

@@ -47,7 +47,7 @@ public class StageController : MonoBehaviour
 	Dictionary<int, Item> itemSet = new Dictionary<int, Item>();
 
 	[HideInInspector] // used in other class
-	public ulong WorldState = 0;
+	public ulong WorldState = StateNone;
 
 	GameObject rotateRightBtnObj;
 	GameObject rotateLeftBtnObj;
