@@ -492,7 +492,6 @@ public class GamePlayer : MonoBehaviour {
 	{
 		ContactPoint[] points = coll.contacts;
 		int groundCollisionCount = 0;
-		int rightLeftCollisionCount = 0;
 		collisionRight = false;
 		collisionLeft = false;
 		foreach(ContactPoint point in points)

@@ -25,12 +25,11 @@ public class MovingBlock : Item {
 		initialPos = transform.position;
 		onStart();
 		float rotate = transform.localEulerAngles.z;
-		GrComplex involve = new GrComplex(0, 1.0f);
 
 		float rad = rotate * Mathf.PI / 180.0f;
 		GrComplex dir = new GrComplex(Mathf.Cos(rad), Mathf.Sin(rad));
-		GrComplex componine = involve*dir;
-		moveVec = new Vector3(componine.r, componine.i, 0.0f) * MoveSpeed;
+		GrComplex perpendicular = GrComplex.ImUnit*dir;
+		moveVec = new Vector3(perpendicular.r, perpendicular.i, 0.0f) * MoveSpeed;
 	}
 
 	private void Update () {
@@ -45,7 +44,6 @@ public class MovingBlock : Item {
 	}
 
 	private void OnCollisionStay(Collision coll) {
-		GameObject obj = coll.gameObject;
 		GamePlayer gp = coll.gameObject.GetComponent<GamePlayer>();
 		if(gp != null) { // プレイヤーであれば
 			Vector3 normal = coll.contacts[0].normal.normalized;

@@ -18,7 +18,6 @@ public class Unslippable : MonoBehaviour {
 	}
 
 	void OnCollisionEnter(Collision coll) {
-		GameObject other = coll.gameObject;
 		GamePlayer p = coll.gameObject.GetComponent<GamePlayer>();
 		if (p != null) {
 			// 上から乗ったとき、プレイヤーは滑らずに足場と一緒に動きます。
