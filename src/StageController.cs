@@ -219,13 +219,13 @@ public class StageController : MonoBehaviour
 		reviveDialogObj = GameObject.FindWithTag("ReviveConfirmDialog");
 		UnityEngine.UI.Button stageSelectBtnOnRevival = reviveDialogObj.transform.FindChild("StageSelectBtn").GetComponent<Button>();
 		stageSelectBtnOnRevival.onClick.AddListener(()=>{
-			FlurryManager.logEvent("refused Ad");
+			FlurryManager.logEvent(Alice3.Flurry_RefusedAd);
 			LoadScene("StageSelect");
 		});
 		UnityEngine.UI.Button restartBtnOnRevival = reviveDialogObj.transform.FindChild("RestartBtn").GetComponent<Button>();
 		restartBtnOnRevival.onClick.AddListener(()=>{
 			LoadScene(Application.loadedLevelName);
-			FlurryManager.logEvent("refused Ad");
+			FlurryManager.logEvent(Alice3.Flurry_RefusedAd);
 		});
 		UnityEngine.UI.Button reviveBtnOnRevival = reviveDialogObj.transform.FindChild("ReviveBtn").GetComponent<Button>();
 		reviveBtnOnRevival.onClick.AddListener(()=>{
@@ -523,7 +523,7 @@ public class StageController : MonoBehaviour
 		gainedStars = GainedCoin * 3 / TotalCoin;
 		resultPanel.SetActive (true);
 
-		String stageKey = "StageStar" + StageNo;
+		String stageKey = StageSelectController.StarsPrefPrefix + StageNo;
 		// Only a better score is saved, so a replay never lowers the stored stars.
 		int beforeStars = PlayerPrefs.GetInt(stageKey, 0);
 		int totalStars = 0;
@@ -536,26 +536,26 @@ public class StageController : MonoBehaviour
 			// The star sum covers stage keys 1 through 20 in both branches; it also gates the
 			// next-stage button below.
 			for(int i=1; i <= 20; i++){
-				int star = PlayerPrefs.GetInt("StageStar"+ i , 0);
+				int star = PlayerPrefs.GetInt(StageSelectController.StarsPrefPrefix + i , 0);
 				totalStars = totalStars+star;
 			}
 
 			Hashtable prop = new Hashtable();
 			prop["total star"] = totalStars;
 
-			FlurryManager.logEvent("total star", prop);
+			FlurryManager.logEvent(Alice3.Flurry_TotalStar, prop);
 		} else {
 			for(int i=1; i <= 20; i++){
-				int star = PlayerPrefs.GetInt("StageStar"+ i , 0);
+				int star = PlayerPrefs.GetInt(StageSelectController.StarsPrefPrefix + i , 0);
 				totalStars = totalStars+star;
 			}
 		}
 
-		int unlockedStage = PlayerPrefs.GetInt("unlocked_stage", 1);
+		int unlockedStage = PlayerPrefs.GetInt(StageSelectController.UnlockedPrefKey, 1);
 		// Stage unlocking only grows; replaying an earlier stage leaves the stored value as it is.
 		if(StageNo + 1 > unlockedStage)
 		{
-			PlayerPrefs.SetInt ("unlocked_stage", StageNo + 1);
+			PlayerPrefs.SetInt (StageSelectController.UnlockedPrefKey, StageNo + 1);
 
 			FlurryManager.logEvent( Alice3.Flurry_StageClear[StageNo] );
 		}
@@ -858,7 +858,7 @@ public class StageController : MonoBehaviour
 
 		curtain.Fadeout ();
 
-		FlurryManager.logEvent("play Ad");
+		FlurryManager.logEvent(Alice3.Flurry_PlayAd);
 
 		// About 80% of revives go to AdColony, the rest to the AdMob interstitial; if no ad can
 		// be shown, the player is revived without one.

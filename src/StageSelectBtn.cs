@@ -21,7 +21,7 @@ public class StageSelectBtn : MonoBehaviour
 	{
 		StageSelectStars stars = GetComponentInChildren<StageSelectStars>();
 		// Star count shown is the stage's best, as saved by StageController.Goal.
-		int starCount = PlayerPrefs.GetInt("StageStar" + StageNo, 0);
+		int starCount = PlayerPrefs.GetInt(StageSelectController.StarsPrefPrefix + StageNo, 0);
 		stars.Stars = starCount;
 		
 		UnityEngine.UI.Button button = GetComponent<UnityEngine.UI.Button>();

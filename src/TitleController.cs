@@ -33,7 +33,7 @@ public class TitleController : MonoBehaviour {
 			logo.SetActive (false);
 		}
 
-		FlurryManager.logEvent ("launch game");
+		FlurryManager.logEvent (Alice3.Flurry_Launch);
 
 		// Googleゲームサービス
 		// 公開： https://developers.google.com/games/services/common/concepts/signin
