@@ -78,12 +78,12 @@ public class RotateSteady : MonoBehaviour {
 	}
 	
 	public void RotateRight() {
-		GrComplex rot = new GrComplex(TrigFunction.Cos(180), TrigFunction.Sin(180));
+		GrComplex rot = new GrComplex(TrigFunction.Cos(StageController.RotateDegree), TrigFunction.Sin(StageController.RotateDegree));
 		prepareCameraRotate(RotateModeRight, rot);
 	}
 
 	public void RotateLeft() {
-		GrComplex rot = new GrComplex(TrigFunction.Cos(-180), TrigFunction.Sin(-180));
+		GrComplex rot = new GrComplex(TrigFunction.Cos(-StageController.RotateDegree), TrigFunction.Sin(-StageController.RotateDegree));
 		prepareCameraRotate(RotateModeLeft, rot);
 	}
 	

@@ -609,7 +609,7 @@ public class StageController : MonoBehaviour
 		StageSelectController.requiredStarsTable.TryGetValue(StageNo+1 , out requireAmount);
 		
 		// ステージ16まで来たか、次のステージをアンロックする条件を満たしていない
-		if(StageNo == 16 || totalStars < requireAmount)
+		if(StageNo == StageSelectController.TotalStage || totalStars < requireAmount)
 		{
 			nextStageObj.SetActive(false);
 		}
