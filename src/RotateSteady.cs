@@ -57,8 +57,8 @@ public class RotateSteady : MonoBehaviour {
 		Vector3 bodyPos = transform.position;
 		if(controller.RotateTerm < 1.0f) {
 			// Converts RotateTerm 0..1 to 0..π radians; 0.5 gives a quarter turn.
-			float beginAngle = controller.RotateTerm * Mathf.PI / 180.0f * 180.0f;
-			float s = Mathf.Sin(beginAngle), c = Mathf.Cos(beginAngle);
+			float turnedAngle = controller.RotateTerm * Mathf.PI / 180.0f * 180.0f;
+			float s = Mathf.Sin(turnedAngle), c = Mathf.Cos(turnedAngle);
 			playerPos = playerBeginPos * new GrComplex(c, dir*s);
 			bodyPos.x = playerPos.r;
 			bodyPos.z = playerPos.i;

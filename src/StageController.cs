@@ -245,7 +245,7 @@ public class StageController : MonoBehaviour
 	/// Last realtimeSinceStartup reading; rotation timing uses unscaled time because timeScale is
 	/// near zero while turning.
 	/// </summary>
-	float __prevTime = 0.0f;
+	float prevRealtime = 0.0f;
 	void Update() {
 		updateCameraRotate ();
 
@@ -275,8 +275,8 @@ public class StageController : MonoBehaviour
 
 	void updateCameraRotate() {
 		float t = Time.realtimeSinceStartup;
-		float dt = t - __prevTime;
-		__prevTime = t;
+		float dt = t - prevRealtime;
+		prevRealtime = t;
 		sinceCameraRotateBegin += dt;
 		// Once the turn has ended but the cooldown has not, the world state is cleared, so a
 		// rotation counts as finished before the cooldown expires.
